@@ -29,7 +29,7 @@ public class UISceneManager : MonoBehaviour
 
     public void StartScript()
     {
-        SceneManager.SetActiveScene(SceneManager.GetSceneByName("OpenerScene"));
+        SceneManager.SetActiveScene(SceneManager.GetSceneByName(SceneGame.Cases + "Scene"));
     }
 
     public void ButtonClick(int index)
