@@ -125,7 +125,7 @@ public static class SceneBuilder
             f.CardImages = Enumerable.Range(0, 3).Select(i => Add<CardItem>("Card" + i, f.CardsPanel.transform, c => c.gameObject.AddComponent<Image>()).GetComponent<Image>()).ToArray();
             f.ConfirmButton = Go("ConfirmButton", f.CardsPanel.transform);
         });
-        Hide(fortune.CardsPanel, fortune.BoostText);
+        Hide(fortune.CardsPanel, fortune.BoostText, fortune.ConfirmButton);
 
         // Case battle tab
         Transform battle = Tab(SceneGame.Battle, "Battle");
