@@ -1,6 +1,7 @@
 // Stand-in for Anti-Cheat Toolkit's obscured types (CodeStage.AntiCheat.ObscuredTypes): the value is kept
 // XOR-ed with a random key in memory, converts both ways implicitly, and is [Serializable] for BinaryFormatter saves.
 using System;
+using System.Text;
 
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
@@ -45,22 +46,22 @@ namespace CodeStage.AntiCheat.ObscuredTypes
     [Serializable]
     public struct ObscuredString
     {
-        readonly char key;
-        readonly char[] hidden;
+        readonly byte key;
+        readonly byte[] hidden;
 
         public ObscuredString(string value)
         {
-            char k = (char)ObscuredKey.Next();
+            byte k = (byte)ObscuredKey.Next();
             key = k;
-            hidden = value == null ? null : Array.ConvertAll(value.ToCharArray(), c => (char)(c ^ k));
+            hidden = value == null ? null : Array.ConvertAll(Encoding.UTF8.GetBytes(value), b => (byte)(b ^ k));
         }
 
         public static implicit operator ObscuredString(string value) { return new ObscuredString(value); }
 
         public static implicit operator string(ObscuredString value)
         {
-            char k = value.key;
-            return value.hidden == null ? null : new string(Array.ConvertAll(value.hidden, c => (char)(c ^ k)));
+            byte k = value.key;
+            return value.hidden == null ? null : Encoding.UTF8.GetString(Array.ConvertAll(value.hidden, b => (byte)(b ^ k)));
         }
 
         public static bool operator ==(ObscuredString a, ObscuredString b) { return (string)a == (string)b; }
