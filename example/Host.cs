@@ -34,7 +34,7 @@ public static class Host
                 foreach (string text in Show()) Console.WriteLine(text);
                 break;
             case "say":
-                GameServer.SayToAll(words[1], line.Substring(line.IndexOf(words[1], line.IndexOf("say") + 3) + words[1].Length));
+                GameServer.SayToAll(words[1], line.Trim().Substring(3).TrimStart().Substring(words[1].Length));
                 Engine.RunUntilIdle();
                 break;
             default:

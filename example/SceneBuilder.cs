@@ -163,6 +163,8 @@ public static class SceneBuilder
             Into(p.CountPanel, p.PlayerCountPanelNick, p.PlayerCountPanelStatus, p.PlayerCountIcon, p.PlayerCountMoney, p.PlayerWinnerText);
         }
         Into(lobby.EndPanel, lobby.WinnerValueText, lobby.WinnerNameText);
+        // BattleAddCases stays active: CoreManager fills it at start, and only an active object's children are found
+        // (GetComponentInChildren). Every tab's canvas likewise starts active; UISceneManager hides the one it leaves.
         Hide(room.InfoPanel, lobby.EndPanel, lobby.Confetti, room.gameObject, lobby.gameObject);
 
         // Inventory, shop and settings tabs
