@@ -42,7 +42,6 @@ namespace UnityEngine
             Errors.Clear();
             QuitRequested = false;
             Application.isEditor = false;
-            Time.time = 0;
             loading = true;
         }
 
@@ -126,7 +125,6 @@ namespace UnityEngine
         {
             frame++;
             Time.deltaTime = deltaTime;
-            Time.time += deltaTime;
             List<MonoBehaviour> active = SceneManager.scenes.SelectMany(s => s.roots.ToList()).SelectMany(r => Behaviours(r.transform)).ToList();
             foreach (MonoBehaviour b in active)
                 if (!b.started && b.awoken && b.enabled && b.gameObject.activeInHierarchy)
