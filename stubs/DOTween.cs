@@ -151,7 +151,7 @@ namespace DG.Tweening
 
         public static Tweener<float> To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
-            return Add(new Tweener<float>(null, getter, setter, endValue, duration, (a, b, t) => a + (b - a) * t));
+            return ShortcutExtensions.Float(null, getter, setter, endValue, duration);
         }
 
         public static Tweener<double> To(DOGetter<double> getter, DOSetter<double> setter, double endValue, float duration)
@@ -217,7 +217,7 @@ namespace DG.Tweening
         static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return new Vector3(Lerp(a.x, b.x, t), Lerp(a.y, b.y, t), Lerp(a.z, b.z, t)); }
         static Color Lerp(Color a, Color b, float t) { return new Color(Lerp(a.r, b.r, t), Lerp(a.g, b.g, t), Lerp(a.b, b.b, t), Lerp(a.a, b.a, t)); }
 
-        static Tweener<float> Float(object target, DOGetter<float> getter, DOSetter<float> setter, float end, float duration)
+        internal static Tweener<float> Float(object target, DOGetter<float> getter, DOSetter<float> setter, float end, float duration)
         {
             return DOTween.Add(new Tweener<float>(target, getter, setter, end, duration, Lerp));
         }

@@ -77,21 +77,12 @@ namespace UnityEngine
         internal static void Awake(GameObject go)
         {
             if (loading) return;
-            foreach (MonoBehaviour b in Behaviours(go.transform))
+            foreach (MonoBehaviour b in go.GetComponentsInChildren<MonoBehaviour>())
                 if (!b.awoken)
                 {
                     b.awoken = true;
                     Call(b, "Awake");
                 }
-        }
-
-        static List<MonoBehaviour> Behaviours(Transform t, List<MonoBehaviour> found = null)
-        {
-            found = found ?? new List<MonoBehaviour>();
-            if (!t.gameObject.activeSelf) return found;
-            found.AddRange(t.gameObject.components.OfType<MonoBehaviour>());
-            foreach (Transform child in t.children.ToList()) Behaviours(child, found);
-            return found;
         }
 
         static void Call(MonoBehaviour b, string name)
@@ -125,7 +116,7 @@ namespace UnityEngine
         {
             frame++;
             Time.deltaTime = deltaTime;
-            List<MonoBehaviour> active = SceneManager.scenes.SelectMany(s => s.roots.ToList()).SelectMany(r => Behaviours(r.transform)).ToList();
+            List<MonoBehaviour> active = SceneManager.scenes.SelectMany(s => s.roots.ToList()).SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>()).ToList();
             foreach (MonoBehaviour b in active)
                 if (!b.started && b.awoken && b.enabled && b.gameObject.activeInHierarchy)
                 {
