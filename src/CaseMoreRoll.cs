@@ -114,6 +114,9 @@ public class CaseMoreRoll : MonoBehaviour
         {
             GetSkinsImagesByIndex(i)[0].DOFade(1f, 0f); //Rewind image sprite (just fade in)
         }
+        SellPanel.SetActive(false);
+        SellButton.SetActive(false);
+        KeepButton.SetActive(false);
         GlobalControl.Instance.AddItem(winnerItems);
         GlobalControl.Instance.SavePlayer();
         sequence.Rewind(true);
@@ -126,6 +129,9 @@ public class CaseMoreRoll : MonoBehaviour
         {
             GetSkinsImagesByIndex(i)[0].DOFade(1f, 0f); //Rewind image sprite (just fade in)
         }
+        SellPanel.SetActive(false);
+        SellButton.SetActive(false);
+        KeepButton.SetActive(false);
         GlobalControl.Instance.AddMoney(winnerItems);
         sequence.Rewind(true);
         CoreManager.Instance.caseOpenerManager.casePanel.BackButton(CoreManager.Instance.caseOpenerManager.casePanel.gameObject);
@@ -222,6 +228,9 @@ public class CaseMoreRoll : MonoBehaviour
         clicks++;
         if (clicks == cases)
         {
+            SellPanel.SetActive(false);
+            SellButton.SetActive(false);
+            KeepButton.SetActive(false);
             GlobalControl.Instance.AddItem(to_keep, false);
             GlobalControl.Instance.AddMoney(to_sell);
             for (int i = 0; i < cases; i++)

@@ -80,6 +80,42 @@ public class CaseOpeningTests : GameTest
         Assert.True(Core.caseOpenerManager.MainMenu.activeSelf);
     }
 
+    [Fact]
+    public void TapsBeforeThePanelClosesDecideOnce()
+    {
+        CaseOneRoll one = Core.caseOpenerManager.casePanel.caseBuyPanel.caseOneRoll;
+        Open("Budget Case");
+        double before = Money;
+        QuickTap(one.KeepButton, one.KeepBtn);
+        QuickTap(one.KeepButton, one.KeepBtn);
+        QuickTap(one.SellButton, one.SellBtn);
+        Engine.RunUntilIdle();
+        Assert.Single(Game.Player.items);
+        Assert.Equal(before, Money, 6);
+
+        CaseMoreRoll more = Core.caseOpenerManager.casePanel.caseBuyPanel.caseMoreRoll;
+        double received = Game.Statistics.caseReceived;
+        Open("Budget Case", 2);
+        before = Money;
+        QuickTap(more.SellButton, more.SellAllBtn);
+        QuickTap(more.SellButton, more.SellAllBtn);
+        QuickTap(more.KeepButton, more.KeepAllBtn);
+        QuickTap(more.SellPanel, more.KeepOneBtn);
+        Engine.RunUntilIdle();
+        Assert.Single(Game.Player.items);
+        Assert.Equal(before + Game.Statistics.caseReceived - received, Money, 6);
+
+        Open("Budget Case", 2);
+        Run("tap CaseMoreRoll KeepOneBtn");
+        before = Money;
+        Item second = Game.db.Items.Find(i => i.name.Replace("(", "\n(") == Text("SellPanelItemText"));
+        QuickTap(more.SellPanel, more.SellOneBtn);
+        QuickTap(more.SellButton, more.SellAllBtn);
+        Engine.RunUntilIdle();
+        Assert.Equal(2, Game.Player.items.Count);
+        Assert.Equal(before + second.price, Money, 6);
+    }
+
     [Theory]
     [InlineData(-1, "Rare")]
     [InlineData(-2, "Knife")]

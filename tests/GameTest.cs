@@ -45,4 +45,10 @@ public abstract class GameTest : IDisposable
     protected static CaseData Case(string name) { return Game.cases.Find(c => c.caseName == name); }
     protected static int CaseIndex(string name) { return Host.OnScreen<CaseItem>().ToList().FindIndex(c => c.CaseName.text == name); }
     protected static string Dollars(double value) { return "<color=#7bd16c>$</color>" + value.ToString("0.00"); }
+
+    // A tap before the last one's animations end: as in Unity, it reaches the handler only while its button is active.
+    protected static void QuickTap(GameObject button, Action handler)
+    {
+        if (button.activeInHierarchy) Engine.Invoke(handler);
+    }
 }

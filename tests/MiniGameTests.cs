@@ -50,10 +50,12 @@ public class MiniGameTests : GameTest
         Assert.Equal(1, fortune.ConfirmButton.transform.localScale.x);
         Assert.Equal(3, Show().Count(t => t.StartsWith("SkinValue: ")));
 
-        Run("tap FortuneScript ConfirmClick");
+        QuickTap(fortune.ConfirmButton, fortune.ConfirmClick);
+        QuickTap(fortune.ConfirmButton, fortune.ConfirmClick);
+        Engine.RunUntilIdle();
         Assert.False(fortune.CardsPanel.activeSelf);
         if (picked.name == "money") Assert.Equal(25 + picked.price, Money, 6);
-        else Assert.Contains(picked.id, Game.Player.items);
+        else Assert.Equal(new[] { picked.id }, Game.Player.items);
         Assert.True(fortune.SpinBtn.interactable);
     }
 

@@ -150,6 +150,8 @@ public class CaseOneRoll : MonoBehaviour
     public void KeepBtn()
     {
         CoreManager.Instance.audioManager.PlayAudio(CoreManager.Instance.audioManager.ClickButton);
+        SellButton.SetActive(false);
+        KeepButton.SetActive(false);
         GlobalControl.Instance.AddItem(winnerItem);
         CoreManager.Instance.caseOpenerManager.casePanel.BackButton(CoreManager.Instance.caseOpenerManager.casePanel.gameObject);
     }
@@ -157,6 +159,8 @@ public class CaseOneRoll : MonoBehaviour
     public void SellBtn()
     {
         CoreManager.Instance.audioManager.PlayAudio(CoreManager.Instance.audioManager.MoneySound);
+        SellButton.SetActive(false);
+        KeepButton.SetActive(false);
         GlobalControl.Instance.AddMoney(winnerItem.price);
         CoreManager.Instance.caseOpenerManager.casePanel.BackButton(CoreManager.Instance.caseOpenerManager.casePanel.gameObject);
     }

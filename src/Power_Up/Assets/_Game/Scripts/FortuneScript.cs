@@ -59,6 +59,7 @@ public class FortuneScript : MonoBehaviour
     public void ConfirmClick()
     {
         CoreManager.Instance.audioManager.PlayAudio(CoreManager.Instance.audioManager.ClickButton);
+        ConfirmButton.SetActive(false);
         if (boost_counter > 0)
         {
             boost_counter--;
