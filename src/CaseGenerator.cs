@@ -50,13 +50,13 @@ public class CaseGenerator : MonoBehaviour
             }
             else
             {
-                Case knustCase = CoreManager.Instance.caseHolder.Cases.Where(x => x.caseType == cd.caseType).FirstOrDefault();
+                Case regularCase = CoreManager.Instance.caseHolder.Cases.Where(x => x.caseType == cd.caseType).FirstOrDefault();
 
                 Sprite Skin = CoreManager.Instance.skinsHolder.GetSkin(cd.skinID);
-                ci.CaseImage.sprite = knustCase.caseSprite;
-                ci.CaseName.color = knustCase.caseColor;
+                ci.CaseImage.sprite = regularCase.caseSprite;
+                ci.CaseName.color = regularCase.caseColor;
                 ci.SkinImage.sprite = Skin;
-                ci.CaseButtonImage.sprite = knustCase.caseButtonSprite;
+                ci.CaseButtonImage.sprite = regularCase.caseButtonSprite;
             }
             ci.CaseType = cd.caseType;
             ci.CaseName.text = cd.caseName;

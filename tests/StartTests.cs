@@ -33,7 +33,7 @@ public class StartTests : GameTest
         foreach (CaseItem item in Host.OnScreen<CaseItem>())
         {
             CaseData data = Case(item.CaseName.text);
-            // multipler 1.05 times the expected value under the roll weights 1 / price
+            // multiplier 1.05 times the expected value under the roll weights 1 / price
             double expected = 1.05 * data.items.Sum(id => 1.0) / data.items.Sum(id => 1 / Game.db.GetItem(id).price);
             Assert.Equal("$" + expected.ToString("0.00"), item.CasePrice.text);
         }

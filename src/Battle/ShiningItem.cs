@@ -14,14 +14,14 @@ public class ShiningItem : MonoBehaviour
     {
         sr = GetComponent<Image>();
         sr.material.SetFloat("_Width", width);
-        Shine2();
+        ShineLoop();
     }
 
     void Update()
     {
     }
 
-    void Shine2()
+    void ShineLoop()
     {
         float value = 0f;
         float end = 1;

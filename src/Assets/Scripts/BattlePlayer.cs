@@ -170,13 +170,13 @@ public class BattlePlayer : MonoBehaviour
 
             if (winner_item.weapon_type == "Knife" || winner_item.weapon_type == "Glove")
             {
-                if (ColorUtility.TryParseHtmlString("#e4ae39", out Color color_2))
-                    RollPanelSkinName.color = new Color(color_2.r, color_2.g, color_2.b, 0);
+                if (ColorUtility.TryParseHtmlString("#e4ae39", out Color color))
+                    RollPanelSkinName.color = new Color(color.r, color.g, color.b, 0);
             }
             else
             {
-                if (ColorUtility.TryParseHtmlString("#" + winner_item.rarity_color, out Color color_2))
-                    RollPanelSkinName.color = new Color(color_2.r, color_2.g, color_2.b, 0);
+                if (ColorUtility.TryParseHtmlString("#" + winner_item.rarity_color, out Color color))
+                    RollPanelSkinName.color = new Color(color.r, color.g, color.b, 0);
             }
 
 

@@ -4,7 +4,7 @@ using UnityEngine;
 public partial class GlobalControl : MonoBehaviour
 {
     /// <summary>
-    /// Fills cases from the database; a case costs multipler times the expected value of its items,
+    /// Fills cases from the database; a case costs multiplier times the expected value of its items,
     /// each rolled with weight 1 / price as CaseBuyPanel does.
     /// </summary>
     void CreateCases()
@@ -17,7 +17,7 @@ public partial class GlobalControl : MonoBehaviour
             {
                 weights += 1 / db.GetItem(id).price;
             }
-            caseData.casePrice = multipler * caseData.items.Count / weights;
+            caseData.casePrice = multiplier * caseData.items.Count / weights;
             cases.Add(caseData);
         }
     }

@@ -8,7 +8,7 @@ public partial class GlobalControl : MonoBehaviour
     internal int cut_items = 425;
 
     int max_counter = 6;
-    double multipler = 1.05;
+    double multiplier = 1.05;
 
 
     Player LoadPlayer()

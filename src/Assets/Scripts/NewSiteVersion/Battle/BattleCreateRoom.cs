@@ -165,10 +165,10 @@ public class BattleCreateRoom : MonoBehaviour
         }
 
         CreateButton.interactable = false;
-        StartCoroutine(Creeeate(battleData));
+        StartCoroutine(Create(battleData));
     }
 
-    private IEnumerator Creeeate(BattleData battleData)
+    private IEnumerator Create(BattleData battleData)
     {
         yield return null;
         InfoPanel.transform.DOScale(0, 0).OnComplete(() =>

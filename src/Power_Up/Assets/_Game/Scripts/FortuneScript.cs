@@ -23,7 +23,7 @@ public class FortuneScript : MonoBehaviour
     int counter;
     private Item WinnerItem;
     int claim_counter;
-    double multipler = 1f;
+    double multiplier = 1f;
     public GameObject BoostText;
     int boost_counter;
 
@@ -40,7 +40,7 @@ public class FortuneScript : MonoBehaviour
     public void Reward()
     {
         boost_counter += 5;
-        multipler = 20f;
+        multiplier = 20f;
         BoostText.SetActive(true);   
         if (ColorUtility.TryParseHtmlString("#e4ae39", out Color col))
         {
@@ -65,7 +65,7 @@ public class FortuneScript : MonoBehaviour
             boost_counter--;
             if (boost_counter == 0)
             {
-                multipler = 1f;
+                multiplier = 1f;
                 BoostText.SetActive(false);
                 Wheel.GetComponent<Image>().color = Color.white;
             }
@@ -178,11 +178,11 @@ public class FortuneScript : MonoBehaviour
 
     private void SetCards(int color, int index)
     {
-        double bet = (int)GlobalControl.Instance.Player.level * 2d / (color + 1d) * multipler;
+        double bet = (int)GlobalControl.Instance.Player.level * 2d / (color + 1d) * multiplier;
         // Rare
         if (index == 0)
         {
-            List<Item> money_list = GlobalControl.Instance.db.Rare.Where(x => x.price <= 60 + 20 * (5 / Mathf.Max(color, 1) + 1) * multipler).ToList();
+            List<Item> money_list = GlobalControl.Instance.db.Rare.Where(x => x.price <= 60 + 20 * (5 / Mathf.Max(color, 1) + 1) * multiplier).ToList();
             int RandomMoneyIndex1 = Random.Range(0, money_list.Count);
             int RandomMoneyIndex2 = Random.Range(0, money_list.Count);
             int RandomMoneyIndex3 = Random.Range(0, money_list.Count);
@@ -224,49 +224,49 @@ public class FortuneScript : MonoBehaviour
         // Knives
         else if (index == 1)
         {
-            List<Item> knives_list = GlobalControl.Instance.db.Knives.Where(x => x.price <= 60 + 20 * (5 / Mathf.Max(color, 1) + 1) * multipler).ToList();
+            List<Item> knives_list = GlobalControl.Instance.db.Knives.Where(x => x.price <= 60 + 20 * (5 / Mathf.Max(color, 1) + 1) * multiplier).ToList();
             int RandomKnivesIndex1 = Random.Range(0, knives_list.Count);
             int RandomKnivesIndex2 = Random.Range(0, knives_list.Count);
             int RandomKnivesIndex3 = Random.Range(0, knives_list.Count);
-            Item knive1 = knives_list[RandomKnivesIndex1];
-            Item knive2 = knives_list[RandomKnivesIndex2];
-            Item knive3 = knives_list[RandomKnivesIndex3];
+            Item knife1 = knives_list[RandomKnivesIndex1];
+            Item knife2 = knives_list[RandomKnivesIndex2];
+            Item knife3 = knives_list[RandomKnivesIndex3];
             int RandomIndex = Random.Range(0, 100);
             if (RandomIndex >= 0 && RandomIndex < 15)
             {
-                CardImages[0].gameObject.GetComponent<CardItem>().SetData(knive1);
-                CardImages[1].gameObject.GetComponent<CardItem>().SetData(knive2);
-                CardImages[2].gameObject.GetComponent<CardItem>().SetData(knive3);
+                CardImages[0].gameObject.GetComponent<CardItem>().SetData(knife1);
+                CardImages[1].gameObject.GetComponent<CardItem>().SetData(knife2);
+                CardImages[2].gameObject.GetComponent<CardItem>().SetData(knife3);
             }
             else if (RandomIndex >= 15 && RandomIndex < 35)
             {
-                CardImages[0].gameObject.GetComponent<CardItem>().SetData(knive2);
-                CardImages[1].gameObject.GetComponent<CardItem>().SetData(knive1);
-                CardImages[2].gameObject.GetComponent<CardItem>().SetData(knive3);
+                CardImages[0].gameObject.GetComponent<CardItem>().SetData(knife2);
+                CardImages[1].gameObject.GetComponent<CardItem>().SetData(knife1);
+                CardImages[2].gameObject.GetComponent<CardItem>().SetData(knife3);
             }
             else if (RandomIndex >= 35 && RandomIndex < 50)
             {
-                CardImages[0].gameObject.GetComponent<CardItem>().SetData(knive3);
-                CardImages[1].gameObject.GetComponent<CardItem>().SetData(knive1);
-                CardImages[2].gameObject.GetComponent<CardItem>().SetData(knive2);
+                CardImages[0].gameObject.GetComponent<CardItem>().SetData(knife3);
+                CardImages[1].gameObject.GetComponent<CardItem>().SetData(knife1);
+                CardImages[2].gameObject.GetComponent<CardItem>().SetData(knife2);
             }
             else if (RandomIndex >= 50 && RandomIndex < 70)
             {
-                CardImages[0].gameObject.GetComponent<CardItem>().SetData(knive2);
-                CardImages[1].gameObject.GetComponent<CardItem>().SetData(knive3);
-                CardImages[2].gameObject.GetComponent<CardItem>().SetData(knive1);
+                CardImages[0].gameObject.GetComponent<CardItem>().SetData(knife2);
+                CardImages[1].gameObject.GetComponent<CardItem>().SetData(knife3);
+                CardImages[2].gameObject.GetComponent<CardItem>().SetData(knife1);
             }
             else if (RandomIndex >= 70 && RandomIndex < 101)
             {
-                CardImages[0].gameObject.GetComponent<CardItem>().SetData(knive3);
-                CardImages[1].gameObject.GetComponent<CardItem>().SetData(knive2);
-                CardImages[2].gameObject.GetComponent<CardItem>().SetData(knive1);
+                CardImages[0].gameObject.GetComponent<CardItem>().SetData(knife3);
+                CardImages[1].gameObject.GetComponent<CardItem>().SetData(knife2);
+                CardImages[2].gameObject.GetComponent<CardItem>().SetData(knife1);
             }
         }
         // Gloves
         else if (index == 2)
         {
-            List<Item> gloves_list = GlobalControl.Instance.db.Gloves.Where(x => x.price <= 100 + 20 * (5 / Mathf.Max(color, 1) + 1) * multipler).ToList();
+            List<Item> gloves_list = GlobalControl.Instance.db.Gloves.Where(x => x.price <= 100 + 20 * (5 / Mathf.Max(color, 1) + 1) * multiplier).ToList();
             int RandomGlovesIndex1 = Random.Range(0, gloves_list.Count);
             int RandomGlovesIndex2 = Random.Range(0, gloves_list.Count);
             int RandomGlovesIndex3 = Random.Range(0, gloves_list.Count);
@@ -309,9 +309,9 @@ public class FortuneScript : MonoBehaviour
         // Cash
         else if (index == 3)
         {
-            Item money1 = new Item("money", 5 * multipler + 2 * (int)GlobalControl.Instance.Player.level + 10 / (color + 1));
-            Item money2 = new Item("money", 5 * multipler + 5 * (int)GlobalControl.Instance.Player.level + 10 / (color + 1));
-            Item money3 = new Item("money", 5 * multipler + 10 * (int)GlobalControl.Instance.Player.level + 10 / (color + 1));
+            Item money1 = new Item("money", 5 * multiplier + 2 * (int)GlobalControl.Instance.Player.level + 10 / (color + 1));
+            Item money2 = new Item("money", 5 * multiplier + 5 * (int)GlobalControl.Instance.Player.level + 10 / (color + 1));
+            Item money3 = new Item("money", 5 * multiplier + 10 * (int)GlobalControl.Instance.Player.level + 10 / (color + 1));
             int RandomIndex = Random.Range(0, 100);
             if (RandomIndex >= 0 && RandomIndex < 15)
             {
@@ -631,36 +631,36 @@ public class FortuneScript : MonoBehaviour
     private void CreateRoll()
     {
         int RandomResult = 0;
-        int RandmomIndex = Random.Range(0, 100);
-        if (RandmomIndex >= 0 && RandmomIndex < 2)
+        int RandomIndex = Random.Range(0, 100);
+        if (RandomIndex >= 0 && RandomIndex < 2)
         {
             RandomResult = 0;
         }
-        else if (RandmomIndex >= 2 && RandmomIndex < 4)
+        else if (RandomIndex >= 2 && RandomIndex < 4)
         {
             RandomResult = 1;
         }
-        else if (RandmomIndex >= 4 && RandmomIndex < 8)
+        else if (RandomIndex >= 4 && RandomIndex < 8)
         {
             RandomResult = 2;
         }
-        else if (RandmomIndex >= 8 && RandmomIndex < 14)
+        else if (RandomIndex >= 8 && RandomIndex < 14)
         {
             RandomResult = 3;
         }
-        else if (RandmomIndex >= 14 && RandmomIndex < 20)
+        else if (RandomIndex >= 14 && RandomIndex < 20)
         {
             RandomResult = 4;
         }
-        else if (RandmomIndex >= 20 && RandmomIndex < 41)
+        else if (RandomIndex >= 20 && RandomIndex < 41)
         {
             RandomResult = 5;
         }
-        else if (RandmomIndex >= 41 && RandmomIndex < 75)
+        else if (RandomIndex >= 41 && RandomIndex < 75)
         {
             RandomResult = 6;
         }
-        else if (RandmomIndex >= 75 && RandmomIndex < 101)
+        else if (RandomIndex >= 75 && RandomIndex < 101)
         {
             RandomResult = 7;
         }
