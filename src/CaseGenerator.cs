@@ -27,7 +27,7 @@ public class CaseGenerator : MonoBehaviour
     {
         Debug.Log("creating cases");
         Instantiate(CategoryPrefab, ItemsTransform).GetComponentInChildren<TextMeshProUGUI>().text = name; //Category name
-        GameObject gm = Instantiate(CasesPanelPrefab, ItemsTransform); //Panel gameobject intensiated
+        GameObject gm = Instantiate(CasesPanelPrefab, ItemsTransform); //Panel gameobject instantiated
         foreach (CaseData cd in Cases)
         {
             CaseItem ci = Instantiate(CasePrefab, gm.transform).GetComponent<CaseItem>();
@@ -83,7 +83,7 @@ public class CaseGenerator : MonoBehaviour
     {
         Debug.Log("creating cases");
         Instantiate(CategoryPrefab, ItemsTransform).GetComponentInChildren<TextMeshProUGUI>().text = name; //Category name
-        GameObject gm = Instantiate(CasesPanelPrefab, ItemsTransform); //Panel gameobject intensiated
+        GameObject gm = Instantiate(CasesPanelPrefab, ItemsTransform); //Panel gameobject instantiated
         for (int i = 0; i < count; i++)
         {
             Instantiate(CasePrefab, gm.transform).GetComponent<CaseItem>().CasePrice.text = "$0.00";

@@ -102,7 +102,7 @@ public class CaseMoreRoll : MonoBehaviour
             money += this.winnerItems[i].price;
         }
         SellText.text = "SELL ALL (<color=#7bd16c>$</color>" + money.ToString("0.00") + ")";
-        GlobalControl.Instance.Statistics.caseReceived = GlobalControl.Instance.Statistics.caseReceived + money;
+        GlobalControl.Instance.Statistics.caseReceived += money;
         //Spinning cases
         SpinCases(0);
     }
@@ -273,7 +273,7 @@ public class CaseMoreRoll : MonoBehaviour
     /// </summary>
     void SetPanels()
     {
-        float y = 1086 / 1f;
+        float y = 1086f;
         for (int i = 0; i < 4; i++)
         {
             if (i < cases)
@@ -311,7 +311,7 @@ public class CaseMoreRoll : MonoBehaviour
 
     void SpinCase(Transform panel, int index)
     {
-        float y = -1086 / 1f;
+        float y = -1086f;
         panel.DOLocalMoveY(y, 2.45f).SetEase(Ease.InOutCirc).SetDelay(0.35f).OnComplete(() =>
         {
             if (this.gameObject.activeInHierarchy)

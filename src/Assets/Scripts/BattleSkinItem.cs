@@ -16,11 +16,11 @@ public class BattleSkinItem : MonoBehaviour
 
         if (newSkin.weapon_type == "Knife" || newSkin.weapon_type == "Glove")
         {
-            SkinBG.sprite = CoreManager.Instance.skinsHolder.GetBG("e4ae39".ToUpper());
+            SkinBG.sprite = CoreManager.Instance.skinsHolder.GetBG("E4AE39");
         }
         else
         {
-            SkinBG.sprite = CoreManager.Instance.skinsHolder.GetBG((newSkin.rarity_color).ToUpper());
+            SkinBG.sprite = CoreManager.Instance.skinsHolder.GetBG(newSkin.rarity_color.ToUpper());
         }
 
         SkinIcon.sprite = CoreManager.Instance.skinsHolder.GetSkin(newSkin.icon_id);

@@ -49,7 +49,7 @@ public class CaseBuyPanel : MonoBehaviour
             CoreManager.Instance.caseOpenerManager.casePanel.backButton.SetActive(false);
             OpenButton.interactable = false;
 
-            CreateRoll((cases == 1) ? true : false);
+            CreateRoll(cases == 1);
         }
 
     }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 
 public partial class GlobalControl : MonoBehaviour
@@ -33,9 +32,9 @@ public partial class GlobalControl : MonoBehaviour
     {
         db = LoadSkins();
 
-        db.Knives = this.db.Items.FindAll(x => x.weapon_type == "Knife");
-        db.Gloves = this.db.Items.FindAll(x => x.weapon_type == "Glove");
-        db.Rare = this.db.Items.FindAll(x => x.weapon_type == "Knife" || x.weapon_type =="Glove");
+        db.Knives = db.Items.FindAll(x => x.weapon_type == "Knife");
+        db.Gloves = db.Items.FindAll(x => x.weapon_type == "Glove");
+        db.Rare = db.Items.FindAll(x => x.weapon_type == "Knife" || x.weapon_type =="Glove");
         CreateCases();
         Player = LoadPlayer();
         Statistics = LoadStatistics();
@@ -47,7 +46,7 @@ public partial class GlobalControl : MonoBehaviour
     {
         if (Player.id == "")
         {
-            Player = new Player((ObscuredString)"Player", (ObscuredInt)1, (ObscuredDouble)1000d);
+            Player = new Player("Player", 1, 1000d);
             CoreManager.Instance.uiSceneManager.SetPlayer(Player);
         }
         else
@@ -64,16 +63,7 @@ public partial class GlobalControl : MonoBehaviour
     
     private Database LoadSkins()
     {
-        
-        Database database =JsonUtility.FromJson<Database>(StringCipher.Decrypt(Resources.Load<TextAsset>("encrypted_items").text, "ITEMS_DECRYPTION_KEY"));
-        if (database != null)
-        {
-            return database;
-        }
-        else
-        {
-            return null;
-        }
+        return JsonUtility.FromJson<Database>(StringCipher.Decrypt(Resources.Load<TextAsset>("encrypted_items").text, "ITEMS_DECRYPTION_KEY"));
     }
 
 }

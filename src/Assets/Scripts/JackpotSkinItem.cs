@@ -13,7 +13,7 @@ public class JackpotSkinItem : MonoBehaviour
         Item i = GlobalControl.Instance.db.GetItem(id);
         if (i.weapon_type == "Knife" || i.weapon_type == "Glove")
         {
-            SkinBG.sprite = CoreManager.Instance.skinsHolder.GetBG("e4ae39".ToUpper());
+            SkinBG.sprite = CoreManager.Instance.skinsHolder.GetBG("E4AE39");
         }
         else
         {

@@ -33,7 +33,7 @@ public class ShopManager : MonoBehaviour
             DailyButton.interactable = false;
             DailyButton2.interactable = false;
         }
-        RewardText.text = "WATCH TO GET \n<color=#7bd16c>$</color>" + ((double)(47 + (int)GlobalControl.Instance.Player.level * 3)).ToString("0.00");
+        RewardText.text = "WATCH TO GET \n<color=#7bd16c>$</color>" + (47 + (int)GlobalControl.Instance.Player.level * 3).ToString("0.00");
     }
 
     public void RewardClick()

@@ -150,7 +150,7 @@ public class UISceneManager : MonoBehaviour
         var canvas = objects.Where(x => x.name == "Canvas").FirstOrDefault();
         foreach (Transform child in canvas.transform)
         {
-            if (child.gameObject.activeInHierarchy == true)
+            if (child.gameObject.activeInHierarchy)
             {
                 float pos = child.transform.localPosition.x;
                 child.transform.DOLocalMoveX(pos - 850, 0.25f).SetEase(Ease.InOutQuad).OnComplete(() => {
@@ -167,7 +167,7 @@ public class UISceneManager : MonoBehaviour
         next_canvas.SetActive(true);
         foreach (Transform child in next_canvas.transform)
         {
-            if (child.gameObject.activeInHierarchy == true)
+            if (child.gameObject.activeInHierarchy)
             {
                 float pos = child.transform.localPosition.x;
                 child.transform.localPosition = new Vector2(pos + 850, child.transform.localPosition.y);
@@ -186,7 +186,7 @@ public class UISceneManager : MonoBehaviour
         var canvas = objects.Where(x => x.name == "Canvas").FirstOrDefault();
         foreach (Transform child in canvas.transform)
         {
-            if (child.gameObject.activeInHierarchy == true)
+            if (child.gameObject.activeInHierarchy)
             {
                 float pos = child.transform.localPosition.x;
                 child.transform.DOLocalMoveX(pos + 850, 0.25f).SetEase(Ease.InOutQuad).OnComplete(() => {
@@ -203,7 +203,7 @@ public class UISceneManager : MonoBehaviour
         next_canvas.SetActive(true);
         foreach (Transform child in next_canvas.transform)
         {
-            if (child.gameObject.activeInHierarchy == true)
+            if (child.gameObject.activeInHierarchy)
             {
                 float pos = child.transform.localPosition.x;
                 child.transform.localPosition = new Vector2(pos - 850, child.transform.localPosition.y);
@@ -252,7 +252,7 @@ public class UISceneManager : MonoBehaviour
     void MakeDriftingText(GameObject prefab, string text, Color color)
     {
         float time = 1.35f;
-        GameObject ptTxt = Instantiate(prefab, Money.transform.parent.transform);
+        GameObject ptTxt = Instantiate(prefab, Money.transform.parent);
         TextMeshProUGUI script = ptTxt.GetComponent<TextMeshProUGUI>();
         script.text = text;
         script.color = color;

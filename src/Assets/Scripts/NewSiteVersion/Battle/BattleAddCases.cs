@@ -27,7 +27,7 @@ public class BattleAddCases : MonoBehaviour
     /// </summary>
     public Button DoneBtn;
     /// <summary>
-    /// Cases backgorund
+    /// Cases background
     /// </summary>
     public Sprite[] casesBG;
     /// <summary>
@@ -47,7 +47,7 @@ public class BattleAddCases : MonoBehaviour
         CreateCases("Special cases",
             GlobalControl.Instance.cases.Where(x => x.caseType == CaseType.Special).ToList());
         CreateCases("Normal cases",
-            GlobalControl.Instance.cases.Where(x => x.caseType != CaseType.Special && !(x.caseType == CaseType.Standard))
+            GlobalControl.Instance.cases.Where(x => x.caseType != CaseType.Special && x.caseType != CaseType.Standard)
                 .ToList());
         CreateCases("Standard cases",
             GlobalControl.Instance.cases.Where(x => x.caseType == CaseType.Standard).ToList());
