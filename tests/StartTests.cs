@@ -34,7 +34,7 @@ public class StartTests : GameTest
         {
             CaseData data = Case(item.CaseName.text);
             // multiplier 1.05 times the expected value under the roll weights 1 / price
-            double expected = 1.05 * data.items.Sum(id => 1.0) / data.items.Sum(id => 1 / Game.db.GetItem(id).price);
+            double expected = 1.05 * data.items.Count / data.items.Sum(id => 1 / Game.db.GetItem(id).price);
             Assert.Equal("$" + expected.ToString("0.00"), item.CasePrice.text);
         }
         Assert.Equal(Game.cases.Count, Host.OnScreen<CaseItem>().Count());
