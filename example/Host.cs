@@ -23,17 +23,17 @@ public static class Host
         string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         switch (words.FirstOrDefault())
         {
-            case "tap":
+            case "tap" when words.Length > 2:
                 Tap(words[1], words[2], words.Skip(3).ToArray());
                 Engine.RunUntilIdle();
                 break;
-            case "wait":
+            case "wait" when words.Length > 1:
                 Engine.Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
                 break;
             case "show":
                 foreach (string text in Show()) Console.WriteLine(text);
                 break;
-            case "say":
+            case "say" when words.Length > 1:
                 GameServer.SayToAll(words[1], line.Trim().Substring(3).TrimStart().Substring(words[1].Length));
                 Engine.RunUntilIdle();
                 break;

@@ -173,6 +173,7 @@ public class CaseMoreRoll : MonoBehaviour
             }
         }
         sequence.Rewind(true);
+        sequence.Kill();
         sequence = DOTween.Sequence();
         sequence.Append(GetSkinsImagesByIndex(index)[0].DOFade(0.1f, 0.75f));
         sequence.Append(GetSkinsImagesByIndex(index)[0].DOFade(1f, 0.75f));

@@ -21,6 +21,7 @@ namespace DG.Tweening
     public abstract class Tween
     {
         internal object target;
+        internal GameObject link;
         internal float duration, delay, elapsed;
         internal int loops = 1, loopsDone;
         internal LoopType loopType;
@@ -134,7 +135,7 @@ namespace DG.Tweening
             foreach (Tween t in tweens.ToList())
             {
                 if (t.killed || t.paused || t.nested) continue;
-                if (t.target is UnityEngine.Object o && o == null)
+                if ((t.target is UnityEngine.Object o && o == null) || (t.link is object && t.link == null))
                 {
                     t.killed = true;
                     continue;
@@ -159,6 +160,8 @@ namespace DG.Tweening
             return Add(new Tweener<double>(null, getter, setter, endValue, duration, (a, b, t) => a + (b - a) * t));
         }
 
+        public static int TotalActiveTweens() { return tweens.Count(t => !t.killed && !t.nested); }
+
         public static Sequence Sequence()
         {
             var s = new Sequence();
@@ -170,6 +173,7 @@ namespace DG.Tweening
     public static class TweenSettingsExtensions
     {
         public static T SetDelay<T>(this T t, float delay) where T : Tween { if (t != null) t.delay = delay; return t; }
+        public static T SetLink<T>(this T t, GameObject gameObject) where T : Tween { if (t != null) t.link = gameObject; return t; }
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { return t; }
         public static T SetUpdate<T>(this T t, UpdateType updateType) where T : Tween { return t; }
         public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onPlay = action; return t; }
@@ -208,6 +212,13 @@ namespace DG.Tweening
             t.elapsed = 0;
             t.loopsDone = 0;
             t.paused = true;
+        }
+
+        public static void Kill(this Tween t)
+        {
+            if (t == null) return;
+            t.killed = true;
+            if (t is Sequence s) s.children.ForEach(child => child.killed = true);
         }
     }
 

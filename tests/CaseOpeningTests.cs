@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using DG.Tweening;
 using UnityEngine;
 using Xunit;
 
@@ -17,7 +18,13 @@ public class CaseOpeningTests : GameTest
     public void OneCaseRollsKeepsAndReturnsToTheMarket()
     {
         Game.Statistics.caseOpened = 249;
-        CaseData budget = Open("Budget Case");
+        Run("tap CaseItem#" + CaseIndex("Budget Case") + " CaseClick");
+        CaseBuyPanel buy = Core.caseOpenerManager.casePanel.caseBuyPanel;
+        QuickTap(buy.OpenButton.gameObject, buy.OpenCase);
+        Run("wait 0.1");
+        CaseData budget = Case("Budget Case");
+        Assert.Contains(Show(), t => t.EndsWith(": -$" + budget.casePrice.ToString("0.00")));
+        Engine.RunUntilIdle();
         Assert.Equal(25 - budget.casePrice, Money, 6);
         Assert.Equal(250, Game.Statistics.caseOpened);
         Assert.Equal(budget.casePrice, Game.Statistics.caseSpent, 6);
@@ -69,6 +76,9 @@ public class CaseOpeningTests : GameTest
     public void SeveralCasesDecidedOneByOne()
     {
         Open("Budget Case", 2);
+        Run("tap CaseMoreRoll SellOneBtn", "tap CaseMoreRoll SellOneBtn");
+        int tweens = DOTween.TotalActiveTweens();
+        Open("Budget Case", 2);
         double before = Money;
         Item first = Game.db.Items.Find(i => i.name.Replace("(", "\n(") == Text("SellPanelItemText"));
         Run("tap CaseMoreRoll KeepOneBtn");
@@ -78,6 +88,7 @@ public class CaseOpeningTests : GameTest
         Assert.Equal(new List<int> { first.id }, Game.Player.items);
         Assert.Equal(before + second.price, Money, 6);
         Assert.True(Core.caseOpenerManager.MainMenu.activeSelf);
+        Assert.Equal(tweens, DOTween.TotalActiveTweens());
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System.Globalization;
 using System.Linq;
+using DG.Tweening;
 using UnityEngine;
 using Xunit;
 
@@ -17,6 +18,9 @@ public class MiniGameTests : GameTest
         Assert.Equal("<color=#736e9d>Your level:</color> 1", Text("levelText"));
         Assert.Equal("per tap: <color=#7bd16c>$</color>0.03", Text("perTapText"));
         Assert.Equal("critical: <color=#EB5D0B>1%</color>", Text("criticalText"));
+        Random.InitState(35); // the first roll in 0..99 is 1, over the 1% critical chance
+        Run("tap ClickerScript OnPointerClick");
+        Assert.Equal("$0.03", Text("TotalMoney"));
 
         for (int i = 0; i < 100; i++) Run("tap ClickerScript OnPointerClick");
         double earned = double.Parse(Text("TotalMoney").Substring(1), CultureInfo.InvariantCulture);
@@ -63,6 +67,7 @@ public class MiniGameTests : GameTest
     public void RewardedVideoBoostsTheNextFiveSpins()
     {
         FortuneScript fortune = On<FortuneScript>();
+        int tweens = 0;
         Run("tap FortuneScript RewardButton");
         Assert.True(Printed("Ad: rewarded video fortune"));
         for (int spin = 1; spin <= 5; spin++)
@@ -72,6 +77,8 @@ public class MiniGameTests : GameTest
             Item card = fortune.CardImages[0].GetComponent<CardItem>().GetItem();
             if (card.name == "money") Assert.True(card.price >= 100);
             Run("tap FortuneScript ConfirmClick");
+            if (spin == 1) tweens = DOTween.TotalActiveTweens();
+            Assert.Equal(tweens, DOTween.TotalActiveTweens());
         }
         Assert.False(fortune.BoostText.activeSelf);
     }

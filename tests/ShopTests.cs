@@ -18,6 +18,12 @@ public class ShopTests : GameTest
         Restart();
         Assert.False(Core.shopManager.DailyButton.interactable);
         Assert.False(Core.shopManager.DailyButton2.interactable);
+
+        // The clock moved back an hour since the reward: still 19 hours to wait.
+        PlayerPrefs.SetString("Daily", System.DateTime.Now.AddHours(1).Ticks.ToString());
+        PlayerPrefs.Save();
+        Restart();
+        Assert.False(Core.shopManager.DailyButton.interactable);
     }
 
     [Fact]

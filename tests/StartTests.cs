@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -38,6 +40,17 @@ public class StartTests : GameTest
             Assert.Equal("$" + expected.ToString("0.00"), item.CasePrice.text);
         }
         Assert.Equal(Game.cases.Count, Host.OnScreen<CaseItem>().Count());
+    }
+
+    [Fact]
+    public void CommandsMissingArgumentsPrintUsage()
+    {
+        TextWriter console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try { Run("tap ShopManager", "wait", "say"); }
+        finally { Console.SetOut(console); }
+        Assert.Equal(3, output.ToString().Split('\n').Count(l => l.StartsWith("Commands: ")));
     }
 
     [Fact]

@@ -60,6 +60,7 @@ public class TabTests : GameTest
         Engine.Wait(1);
         Assert.Equal(shining, material.GetFloat("_TimeController"));
         Assert.Equal(0, Core.inventoryManager.ItemsTransform.childCount);
+        Assert.DoesNotContain(Engine.Lines, l => l.StartsWith("Warning: DOTween safe mode"));
 
         Restart();
         Assert.Equal(held.Count - 1, Game.Player.items.Count);

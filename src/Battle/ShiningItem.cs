@@ -30,7 +30,7 @@ public class ShiningItem : MonoBehaviour
                 sr.material.SetFloat("_TimeController", value);
             }).OnComplete(() => {
                 value = 0;
-            }).SetLoops(-1);
+            }).SetLoops(-1).SetLink(gameObject);
     }
 
     System.Collections.IEnumerator Shine()

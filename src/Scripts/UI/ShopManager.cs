@@ -108,7 +108,7 @@ public class ShopManager : MonoBehaviour
 
     bool DailyReady()
     {
-        ulong diff = ((ulong)System.DateTime.Now.Ticks - lastTime) / System.TimeSpan.TicksPerMillisecond;
+        long diff = (System.DateTime.Now.Ticks - (long)lastTime) / System.TimeSpan.TicksPerMillisecond;
         float m = msToWait - (float)diff;
         if (m / 1000 < 0)
             return true;

@@ -124,7 +124,7 @@ public class UISceneManager : MonoBehaviour
                 {
                     Money.DOColor(Color.white, 0.25f);
                 }).OnPlay(() => {
-                    MakeDriftingText(moneyTextPrefab, "+$" + to_add.ToString("0.00"), Color.red);
+                    MakeDriftingText(moneyTextPrefab, "-$" + to_add.ToString("0.00"), Color.red);
                 });
             }
         }

@@ -62,6 +62,7 @@ public class CasePanel : MonoBehaviour
     void FadeImage(Image img)
     {
         sequence.Rewind();
+        sequence.Kill();
         sequence = DOTween.Sequence();
         sequence.Append(img.DOFade(0.25f, 1f));
         sequence.Append(img.DOFade(1f, 1f));

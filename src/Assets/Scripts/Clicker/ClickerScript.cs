@@ -53,7 +53,7 @@ public class ClickerScript : MonoBehaviour
             int vx = Random.Range(-250, 250);
             int vy = Random.Range(-200, 280);
             Vector2 newPos = new Vector2(vx, vy);
-            if ((int)critical >= critic)
+            if ((int)critical > critic)
             {
                 money_add *= 2;
                 MakeDriftingText(floatTextPrefab, newPos, "+$" + money_add.ToString("0.00"), Color.red);

@@ -78,11 +78,7 @@ public static class StringCipher
     {
         var randomBytes = new byte[32]; // 32 Bytes will give us 256 bits.
         // Fill the array with cryptographically secure random bytes.
-        try
-        {
-            new RNGCryptoServiceProvider().GetBytes(randomBytes);
-        }
-        catch { }
+        new RNGCryptoServiceProvider().GetBytes(randomBytes);
         return randomBytes;
     }
 }

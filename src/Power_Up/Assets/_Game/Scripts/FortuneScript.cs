@@ -673,6 +673,7 @@ public class FortuneScript : MonoBehaviour
 
     private void VibrateHand(Transform transform)
     {
+        hand_sequence.Kill();
         hand_sequence = DOTween.Sequence();
         hand_sequence.Append(
             transform.DOScale(0.65f, 0.6f)
